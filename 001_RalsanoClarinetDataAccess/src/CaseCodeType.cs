@@ -1,0 +1,9 @@
+namespace Ralsano.Clarinet.DataAccess
+{
+    public enum CaseCodeType
+    {
+        Database,
+        EAN128,
+        CiffTemplate,
+    }
+}

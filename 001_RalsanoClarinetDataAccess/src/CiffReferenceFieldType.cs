@@ -1,0 +1,8 @@
+namespace Ralsano.Clarinet.DataAccess
+{
+    public enum CiffReferenceFieldType
+    {
+        CiffReference = 1,
+        AuxCiffReference = 2
+    }
+}

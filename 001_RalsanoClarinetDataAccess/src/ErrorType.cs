@@ -1,0 +1,8 @@
+namespace Ralsano.Clarinet.DataAccess
+{
+    public enum ErrorType
+    {
+        Fault,
+        Warning,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ralsano.Clarinet.DataAccess
+{
+    public enum ScanPointDateFormat
+    {
+        yymmdd,
+        ddmmyy,
+        mmddyy,
+        ddmmyyyy,
+        yyyymmdd
+    };
+}

@@ -1,0 +1,9 @@
+namespace Ralsano.Clarinet.DataAccess
+{
+    public enum VariableDataType
+    {
+        None,
+        Basic,
+        Advanced
+    }
+}
