@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.Linq;
 using System.IO;
-using System.Windows.Controls;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
