@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using NLog;
+using CallaTo;
 
 namespace Ralsano.Clarinet.DataAccess
 {

@@ -50,17 +50,17 @@ namespace Ralsano.Clarinet.DataAccess
         public DbSet<Version> Versions { get; set; }
         public DbSet<GroupUserRestriction> GroupUserRestrictions { get; set; }
 
-        public virtual System.Data.Objects.ObjectResult<GetAllDeviceType_Result> GetAllDeviceType()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetAllDeviceType_Result> GetAllDeviceType()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetAllDeviceType_Result>("GetAllDeviceType");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetAllGroups_Result> GetAllGroups()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetAllGroups_Result> GetAllGroups()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetAllGroups_Result>("GetAllGroups");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetAllGroupWithNull_Result> GetAllGroupWithNull()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetAllGroupWithNull_Result> GetAllGroupWithNull()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetAllGroupWithNull_Result>("GetAllGroupWithNull");
         }
@@ -70,32 +70,32 @@ namespace Ralsano.Clarinet.DataAccess
         /// NULL of that type. Every wrapper in this class follows the same pattern. Parameter names
         /// must match the stored procedure's parameter names exactly.
         /// </summary>
-        public virtual System.Data.Objects.ObjectResult<GetDeviceByModelID_Result> GetDeviceByModelID(Nullable<int> modelID, Nullable<int> makeID, Nullable<int> manufacturerID, Nullable<int> deviceTypeID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetDeviceByModelID_Result> GetDeviceByModelID(Nullable<int> modelID, Nullable<int> makeID, Nullable<int> manufacturerID, Nullable<int> deviceTypeID)
         {
             var modelIDParameter = modelID.HasValue ?
-                new System.Data.Objects.ObjectParameter("ModelID", modelID) :
-                new System.Data.Objects.ObjectParameter("ModelID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("ModelID", modelID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("ModelID", typeof(int));
 
             var makeIDParameter = makeID.HasValue ?
-                new System.Data.Objects.ObjectParameter("MakeID", makeID) :
-                new System.Data.Objects.ObjectParameter("MakeID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("MakeID", makeID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("MakeID", typeof(int));
 
             var manufacturerIDParameter = manufacturerID.HasValue ?
-                new System.Data.Objects.ObjectParameter("ManufacturerID", manufacturerID) :
-                new System.Data.Objects.ObjectParameter("ManufacturerID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("ManufacturerID", manufacturerID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("ManufacturerID", typeof(int));
 
             var deviceTypeIDParameter = deviceTypeID.HasValue ?
-                new System.Data.Objects.ObjectParameter("DeviceTypeID", deviceTypeID) :
-                new System.Data.Objects.ObjectParameter("DeviceTypeID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceTypeID", deviceTypeID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceTypeID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetDeviceByModelID_Result>("GetDeviceByModelID", modelIDParameter, makeIDParameter, manufacturerIDParameter, deviceTypeIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetDevicesByGroupID_Result> GetDevicesByGroupID(Nullable<int> groupId)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetDevicesByGroupID_Result> GetDevicesByGroupID(Nullable<int> groupId)
         {
             var groupIdParameter = groupId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GroupId", groupId) :
-                new System.Data.Objects.ObjectParameter("GroupId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", groupId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetDevicesByGroupID_Result>("GetDevicesByGroupID", groupIdParameter);
         }
@@ -121,111 +121,111 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int GetEventLogsByDate(Nullable<System.DateTime> fromDate, Nullable<System.DateTime> toDate, string equipmentId)
         {
             var fromDateParameter = fromDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("fromDate", fromDate) :
-                new System.Data.Objects.ObjectParameter("fromDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("fromDate", fromDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("fromDate", typeof(System.DateTime));
 
             var toDateParameter = toDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("toDate", toDate) :
-                new System.Data.Objects.ObjectParameter("toDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("toDate", toDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("toDate", typeof(System.DateTime));
 
             var equipmentIdParameter = equipmentId != null ?
-                new System.Data.Objects.ObjectParameter("equipmentId", equipmentId) :
-                new System.Data.Objects.ObjectParameter("equipmentId", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("equipmentId", equipmentId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("equipmentId", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("GetEventLogsByDate", fromDateParameter, toDateParameter, equipmentIdParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetMakeByManufacturerID_Result> GetMakeByManufacturerID(Nullable<int> manufacturerID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetMakeByManufacturerID_Result> GetMakeByManufacturerID(Nullable<int> manufacturerID)
         {
             var manufacturerIDParameter = manufacturerID.HasValue ?
-                new System.Data.Objects.ObjectParameter("ManufacturerID", manufacturerID) :
-                new System.Data.Objects.ObjectParameter("ManufacturerID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("ManufacturerID", manufacturerID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("ManufacturerID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetMakeByManufacturerID_Result>("GetMakeByManufacturerID", manufacturerIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetManufacturerByDeviceType_Result> GetManufacturerByDeviceType(Nullable<int> deviceTypeID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetManufacturerByDeviceType_Result> GetManufacturerByDeviceType(Nullable<int> deviceTypeID)
         {
             var deviceTypeIDParameter = deviceTypeID.HasValue ?
-                new System.Data.Objects.ObjectParameter("DeviceTypeID", deviceTypeID) :
-                new System.Data.Objects.ObjectParameter("DeviceTypeID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceTypeID", deviceTypeID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceTypeID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetManufacturerByDeviceType_Result>("GetManufacturerByDeviceType", deviceTypeIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetModelByMakeID_Result> GetModelByMakeID(Nullable<int> makeID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetModelByMakeID_Result> GetModelByMakeID(Nullable<int> makeID)
         {
             var makeIDParameter = makeID.HasValue ?
-                new System.Data.Objects.ObjectParameter("MakeID", makeID) :
-                new System.Data.Objects.ObjectParameter("MakeID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("MakeID", makeID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("MakeID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetModelByMakeID_Result>("GetModelByMakeID", makeIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetAllScanPoints_Result> GetAllScanPoints()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetAllScanPoints_Result> GetAllScanPoints()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetAllScanPoints_Result>("GetAllScanPoints");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetDeviceByDeviceID_Result> GetDeviceByDeviceID(Nullable<int> deviceID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetDeviceByDeviceID_Result> GetDeviceByDeviceID(Nullable<int> deviceID)
         {
             var deviceIDParameter = deviceID.HasValue ?
-                new System.Data.Objects.ObjectParameter("DeviceID", deviceID) :
-                new System.Data.Objects.ObjectParameter("DeviceID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceID", deviceID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("DeviceID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetDeviceByDeviceID_Result>("GetDeviceByDeviceID", deviceIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetDeviceByGroupID_Result> GetDeviceByGroupID(Nullable<int> groupID)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetDeviceByGroupID_Result> GetDeviceByGroupID(Nullable<int> groupID)
         {
             var groupIDParameter = groupID.HasValue ?
-                new System.Data.Objects.ObjectParameter("GroupID", groupID) :
-                new System.Data.Objects.ObjectParameter("GroupID", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupID", groupID) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupID", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetDeviceByGroupID_Result>("GetDeviceByGroupID", groupIDParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<string> GetGroupNames()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<string> GetGroupNames()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<string>("GetGroupNames");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetMinAndMaxLogDates_Result> GetMinAndMaxLogDates()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetMinAndMaxLogDates_Result> GetMinAndMaxLogDates()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetMinAndMaxLogDates_Result>("GetMinAndMaxLogDates");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetParentGroups_Result> GetParentGroups()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetParentGroups_Result> GetParentGroups()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetParentGroups_Result>("GetParentGroups");
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetProductionLogsByDate_Result> GetProductionLogsByDate(Nullable<System.DateTime> fromDate, Nullable<System.DateTime> toDate, string equipmentId, string groupName)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetProductionLogsByDate_Result> GetProductionLogsByDate(Nullable<System.DateTime> fromDate, Nullable<System.DateTime> toDate, string equipmentId, string groupName)
         {
             var fromDateParameter = fromDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("fromDate", fromDate) :
-                new System.Data.Objects.ObjectParameter("fromDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("fromDate", fromDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("fromDate", typeof(System.DateTime));
 
             var toDateParameter = toDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("toDate", toDate) :
-                new System.Data.Objects.ObjectParameter("toDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("toDate", toDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("toDate", typeof(System.DateTime));
 
             var equipmentIdParameter = equipmentId != null ?
-                new System.Data.Objects.ObjectParameter("equipmentId", equipmentId) :
-                new System.Data.Objects.ObjectParameter("equipmentId", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("equipmentId", equipmentId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("equipmentId", typeof(string));
 
             var groupNameParameter = groupName != null ?
-                new System.Data.Objects.ObjectParameter("groupName", groupName) :
-                new System.Data.Objects.ObjectParameter("groupName", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("groupName", groupName) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("groupName", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetProductionLogsByDate_Result>("GetProductionLogsByDate", fromDateParameter, toDateParameter, equipmentIdParameter, groupNameParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<GetSubGroupsByGroupID_Result> GetSubGroupsByGroupID(Nullable<int> groupId)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<GetSubGroupsByGroupID_Result> GetSubGroupsByGroupID(Nullable<int> groupId)
         {
             var groupIdParameter = groupId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GroupId", groupId) :
-                new System.Data.Objects.ObjectParameter("GroupId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", groupId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<GetSubGroupsByGroupID_Result>("GetSubGroupsByGroupID", groupIdParameter);
         }
@@ -234,35 +234,35 @@ namespace Ralsano.Clarinet.DataAccess
         /// Any argument left null is sent as NULL, so how a missing date, level or paging value is
         /// treated is decided inside USP_GetDiagnosticList.
         /// </summary>
-        public virtual System.Data.Objects.ObjectResult<USP_GetDiagnosticList_Result> USP_GetDiagnosticList(Nullable<System.DateTime> p_fromDate, Nullable<System.DateTime> p_toDate, string p_level, string p_source, Nullable<int> p_displayLength, Nullable<int> p_displayStart, Nullable<int> p_recordCount)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<USP_GetDiagnosticList_Result> USP_GetDiagnosticList(Nullable<System.DateTime> p_fromDate, Nullable<System.DateTime> p_toDate, string p_level, string p_source, Nullable<int> p_displayLength, Nullable<int> p_displayStart, Nullable<int> p_recordCount)
         {
             var p_fromDateParameter = p_fromDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_fromDate", p_fromDate) :
-                new System.Data.Objects.ObjectParameter("p_fromDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_fromDate", p_fromDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_fromDate", typeof(System.DateTime));
 
             var p_toDateParameter = p_toDate.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_toDate", p_toDate) :
-                new System.Data.Objects.ObjectParameter("p_toDate", typeof(System.DateTime));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_toDate", p_toDate) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_toDate", typeof(System.DateTime));
 
             var p_levelParameter = p_level != null ?
-                new System.Data.Objects.ObjectParameter("p_level", p_level) :
-                new System.Data.Objects.ObjectParameter("p_level", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_level", p_level) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_level", typeof(string));
 
             var p_sourceParameter = p_source != null ?
-                new System.Data.Objects.ObjectParameter("p_source", p_source) :
-                new System.Data.Objects.ObjectParameter("p_source", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_source", p_source) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_source", typeof(string));
 
             var p_displayLengthParameter = p_displayLength.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_displayLength", p_displayLength) :
-                new System.Data.Objects.ObjectParameter("p_displayLength", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_displayLength", p_displayLength) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_displayLength", typeof(int));
 
             var p_displayStartParameter = p_displayStart.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_displayStart", p_displayStart) :
-                new System.Data.Objects.ObjectParameter("p_displayStart", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_displayStart", p_displayStart) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_displayStart", typeof(int));
 
             var p_recordCountParameter = p_recordCount.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_recordCount", p_recordCount) :
-                new System.Data.Objects.ObjectParameter("p_recordCount", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_recordCount", p_recordCount) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_recordCount", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<USP_GetDiagnosticList_Result>("USP_GetDiagnosticList", p_fromDateParameter, p_toDateParameter, p_levelParameter, p_sourceParameter, p_displayLengthParameter, p_displayStartParameter, p_recordCountParameter);
         }
@@ -270,20 +270,20 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int USP_GetJobCode(string p_JobCode, Nullable<int> p_JobCodeLevel, Nullable<bool> p_IsSearched, string p_SearchText)
         {
             var p_JobCodeParameter = p_JobCode != null ?
-                new System.Data.Objects.ObjectParameter("p_JobCode", p_JobCode) :
-                new System.Data.Objects.ObjectParameter("p_JobCode", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_JobCode", p_JobCode) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_JobCode", typeof(string));
 
             var p_JobCodeLevelParameter = p_JobCodeLevel.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_JobCodeLevel", p_JobCodeLevel) :
-                new System.Data.Objects.ObjectParameter("p_JobCodeLevel", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_JobCodeLevel", p_JobCodeLevel) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_JobCodeLevel", typeof(int));
 
             var p_IsSearchedParameter = p_IsSearched.HasValue ?
-                new System.Data.Objects.ObjectParameter("p_IsSearched", p_IsSearched) :
-                new System.Data.Objects.ObjectParameter("p_IsSearched", typeof(bool));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_IsSearched", p_IsSearched) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_IsSearched", typeof(bool));
 
             var p_SearchTextParameter = p_SearchText != null ?
-                new System.Data.Objects.ObjectParameter("p_SearchText", p_SearchText) :
-                new System.Data.Objects.ObjectParameter("p_SearchText", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_SearchText", p_SearchText) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_SearchText", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("USP_GetJobCode", p_JobCodeParameter, p_JobCodeLevelParameter, p_IsSearchedParameter, p_SearchTextParameter);
         }
@@ -291,28 +291,28 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int USP_GetJobCode_Search(string p_SearchText)
         {
             var p_SearchTextParameter = p_SearchText != null ?
-                new System.Data.Objects.ObjectParameter("p_SearchText", p_SearchText) :
-                new System.Data.Objects.ObjectParameter("p_SearchText", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_SearchText", p_SearchText) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("p_SearchText", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("USP_GetJobCode_Search", p_SearchTextParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<string> USP_GetLevel()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<string> USP_GetLevel()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<string>("USP_GetLevel");
         }
 
-        public virtual System.Data.Objects.ObjectResult<USP_GetMinAndMaxDiagnosticDates_Result> USP_GetMinAndMaxDiagnosticDates()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<USP_GetMinAndMaxDiagnosticDates_Result> USP_GetMinAndMaxDiagnosticDates()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<USP_GetMinAndMaxDiagnosticDates_Result>("USP_GetMinAndMaxDiagnosticDates");
         }
 
-        public virtual System.Data.Objects.ObjectResult<USP_GetRootGroups_Result> USP_GetRootGroups()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<USP_GetRootGroups_Result> USP_GetRootGroups()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<USP_GetRootGroups_Result>("USP_GetRootGroups");
         }
 
-        public virtual System.Data.Objects.ObjectResult<string> USP_GetSource()
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<string> USP_GetSource()
         {
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<string>("USP_GetSource");
         }
@@ -320,12 +320,12 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int AddUserToGroupRestriction(Nullable<int> gId, string user)
         {
             var gIdParameter = gId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GId", gId) :
-                new System.Data.Objects.ObjectParameter("GId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GId", gId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GId", typeof(int));
 
             var userParameter = user != null ?
-                new System.Data.Objects.ObjectParameter("User", user) :
-                new System.Data.Objects.ObjectParameter("User", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", user) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("AddUserToGroupRestriction", gIdParameter, userParameter);
         }
@@ -333,8 +333,8 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int DeleteAllInGroupRestrictionByGroupId(Nullable<int> groupId)
         {
             var groupIdParameter = groupId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GroupId", groupId) :
-                new System.Data.Objects.ObjectParameter("GroupId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", groupId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("DeleteAllInGroupRestrictionByGroupId", groupIdParameter);
         }
@@ -342,17 +342,17 @@ namespace Ralsano.Clarinet.DataAccess
         public virtual int DeleteAllInGroupRestrictionByUserName(string user)
         {
             var userParameter = user != null ?
-                new System.Data.Objects.ObjectParameter("User", user) :
-                new System.Data.Objects.ObjectParameter("User", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", user) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction("DeleteAllInGroupRestrictionByUserName", userParameter);
         }
 
-        public virtual System.Data.Objects.ObjectResult<string> GetUsersByGroupId(Nullable<int> groupId)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<string> GetUsersByGroupId(Nullable<int> groupId)
         {
             var groupIdParameter = groupId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GroupId", groupId) :
-                new System.Data.Objects.ObjectParameter("GroupId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", groupId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GroupId", typeof(int));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<string>("GetUsersByGroupId", groupIdParameter);
         }
@@ -362,15 +362,15 @@ namespace Ralsano.Clarinet.DataAccess
         /// and a row appears once per duplicate entry, since the table has no unique key on GroupId
         /// and UserId.
         /// </summary>
-        public virtual System.Data.Objects.ObjectResult<Nullable<int>> IsUserInGroupRestriction(Nullable<int> gId, string user)
+        public virtual System.Data.Entity.Core.Objects.ObjectResult<Nullable<int>> IsUserInGroupRestriction(Nullable<int> gId, string user)
         {
             var gIdParameter = gId.HasValue ?
-                new System.Data.Objects.ObjectParameter("GId", gId) :
-                new System.Data.Objects.ObjectParameter("GId", typeof(int));
+                new System.Data.Entity.Core.Objects.ObjectParameter("GId", gId) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("GId", typeof(int));
 
             var userParameter = user != null ?
-                new System.Data.Objects.ObjectParameter("User", user) :
-                new System.Data.Objects.ObjectParameter("User", typeof(string));
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", user) :
+                new System.Data.Entity.Core.Objects.ObjectParameter("User", typeof(string));
 
             return ((System.Data.Entity.Infrastructure.IObjectContextAdapter)this).ObjectContext.ExecuteFunction<Nullable<int>>("IsUserInGroupRestriction", gIdParameter, userParameter);
         }

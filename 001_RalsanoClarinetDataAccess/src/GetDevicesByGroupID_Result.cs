@@ -1,0 +1,15 @@
+using System;
+
+namespace Ralsano.Clarinet.DataAccess
+{
+    public class GetDevicesByGroupID_Result
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string EquipmentDesc { get; set; }
+        public string EquipmentReference { get; set; }
+        public int ModelId { get; set; }
+        public string CurrentJob { get; set; }
+        public Nullable<int> Status { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Ralsano.Clarinet.DataAccess
+{
+    public class Group
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public Nullable<int> ParentId { get; set; }
+        public string GroupRestrictionColumnName { get; set; }
+    }
+}
