@@ -79,7 +79,7 @@ namespace Backend.Tests
             }
         }
 
-        static SettingsPropertyValueCollection SettingValues(params object[] nameValues)
+        internal static SettingsPropertyValueCollection SettingValues(params object[] nameValues)
         {
             var values = new SettingsPropertyValueCollection();
             for (int i = 0; i < nameValues.Length; i += 2)

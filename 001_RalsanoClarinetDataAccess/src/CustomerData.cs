@@ -21,6 +21,7 @@ namespace Ralsano.Clarinet.DataAccess
         {
             failed = true;
             db = null;
+            lastErr = ex != null ? ex.Message : errMsg;
         }
     }
 
@@ -264,8 +265,9 @@ namespace Ralsano.Clarinet.DataAccess
                 {
                     try
                     {
-                        rv = m.db.TestConnection( out errMsg );
-                        if (rv == false)
+                        bool connected = m.db.TestConnection( out errMsg );
+                        rv = rv || connected;
+                        if (connected == false)
                         {
                             m.Fail(null, errMsg);
                         }
@@ -279,7 +281,7 @@ namespace Ralsano.Clarinet.DataAccess
             }
             if (!rv)
             {
-                message = errMsg;
+                message = errMsg ?? m_DBMethods.Select(m => m.lastErr).LastOrDefault(e => e != null);
                 log.Error(errMsg);
             }
             return rv;
