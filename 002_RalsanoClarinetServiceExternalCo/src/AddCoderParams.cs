@@ -5,7 +5,6 @@ using System.Net;
 using System.Runtime.Serialization;
 using Ralsano.Clarinet.DataAccess;
 using System.Data.Entity;
-using Ralsano.Clarinet.DataAccess.Common;
 using CallaTo;
 
 namespace Ralsano.ClarinetService.ExternalComms
@@ -34,7 +33,7 @@ namespace Ralsano.ClarinetService.ExternalComms
         bool m_inversePrint = false;
         CiffRefenceField m_TemplateReference;
         bool m_overridePrinterSettings = false;
-        PrintQuantity m_printQty = PrintQuantity.Ignore;
+        PrintQuantity m_printQty = PrintQuantity.Unlimited;
         int? m_FixedPrintQty = null;
 
         /// <summary>
