@@ -50,7 +50,6 @@ namespace Ralsano.ClarinetService.LicenseUtils
                 {
                     throw new InvalidOperationException("The licence server did not accept the registration.");
                 }
-                factory.Close();
             }
             finally
             {
