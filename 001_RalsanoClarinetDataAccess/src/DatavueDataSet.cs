@@ -40,6 +40,7 @@ namespace Ralsano.Clarinet.DataAccess
             using (DbConnection connection = factory.CreateConnection())
             {
                 connection.ConnectionString = settings.ConnectionString;
+                connection.Open();
                 FillTable(factory, connection, Equipment_Table, "SELECT Equipment_ID, Equipment_Ref FROM Equipment_Table");
                 FillTable(factory, connection, DatavueEquipment, "SELECT Equipment_ID, [Group] FROM DatavueEquipment");
             }
