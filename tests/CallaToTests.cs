@@ -164,10 +164,12 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void TraceLogCompressesOldFilesAndDeletesTheOriginal()
+        public void TraceLogCompressesItsOwnOldFilesAndDeletesTheOriginal()
         {
             string dir = NewDir();
-            string old = OldFile(dir, "older.svclog");
+            string old = OldFile(dir, "trace20250101_00000.svclog");
+            string other = OldFile(dir, "program.dll");
+            string archive = OldFile(dir, "trace20241231_00000.svclog.gz");
             using (var listener = Listener(dir, "CompressLogsOlderThanTimeSpan", "1.00:00:00"))
             {
                 listener.WriteLine("hello");
@@ -178,13 +180,17 @@ namespace Backend.Tests
             {
                 Assert.Equal("old log", reader.ReadToEnd());
             }
+            Assert.True(File.Exists(other));
+            Assert.False(File.Exists(other + ".gz"));
+            Assert.True(File.Exists(archive));
+            Assert.False(File.Exists(archive + ".gz"));
         }
 
         [Fact]
         public void TraceLogKeepsTheOriginalWhenCompressionFails()
         {
             string dir = NewDir();
-            string old = OldFile(dir, "older.svclog");
+            string old = OldFile(dir, "trace20250101_00000.svclog");
             Directory.CreateDirectory(old + ".gz");
             using (var listener = Listener(dir, "CompressLogsOlderThanTimeSpan", "1.00:00:00"))
             {
@@ -194,16 +200,18 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void TraceLogDeletesFilesOlderThanTheDeleteSpan()
+        public void TraceLogDeletesItsOwnFilesOlderThanTheDeleteSpan()
         {
             string dir = NewDir();
-            string old = OldFile(dir, "older.svclog");
+            string old = OldFile(dir, "trace20250101_00000.svclog");
+            string other = OldFile(dir, "program.dll");
             using (var listener = Listener(dir, "DeleteLogsOlderThanTimeSpan", "1.00:00:00"))
             {
                 listener.WriteLine("hello");
             }
             Assert.False(File.Exists(old));
             Assert.False(File.Exists(old + ".gz"));
+            Assert.True(File.Exists(other));
         }
 
         [Fact]

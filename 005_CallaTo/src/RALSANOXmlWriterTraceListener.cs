@@ -218,14 +218,15 @@ namespace CallaTo
         }
 
         /// <summary>
-        /// Every file in the log directory counts, not just this listener's logs. The original is
-        /// deleted only when Compress reports success.
+        /// Only this listener's logs count (base name, anything, extension), so other files in the
+        /// folder and the .gz archives are left alone. The original is deleted only when Compress
+        /// reports success.
         /// </summary>
         private void CompressOldLogs()
         {
             DirectoryInfo dirInfo = new DirectoryInfo(Path.GetDirectoryName(baseFileName));
             DateTime now = DateTime.Now;
-            foreach (FileInfo fi in dirInfo.GetFiles())
+            foreach (FileInfo fi in dirInfo.GetFiles(Path.GetFileNameWithoutExtension(baseFileName) + "*" + Path.GetExtension(baseFileName)))
             {
                 if (now - fi.LastWriteTime > compressTimeSpan)
                 {
@@ -248,13 +249,14 @@ namespace CallaTo
 
         /// <summary>
         /// With the default MaxValue, the age comparison is never true, so nothing is deleted
-        /// unless DeleteLogsOlderThanTimeSpan is set.
+        /// unless DeleteLogsOlderThanTimeSpan is set. Only this listener's logs and their archives
+        /// (base name, anything) count.
         /// </summary>
         private void DeleteOldLogs()
         {
             DirectoryInfo dirInfo = new DirectoryInfo(Path.GetDirectoryName(baseFileName));
             DateTime now = DateTime.Now;
-            foreach (FileInfo fi in dirInfo.GetFiles())
+            foreach (FileInfo fi in dirInfo.GetFiles(Path.GetFileNameWithoutExtension(baseFileName) + "*"))
             {
                 if (now - fi.LastWriteTime > deleteTimeSpan)
                 {
