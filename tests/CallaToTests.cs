@@ -215,6 +215,18 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void TraceLogGoesOnWhenItsFileCannotBeOpened()
+        {
+            string dir = NewDir();
+            Directory.CreateDirectory(Path.Combine(dir, "trace.svclog"));
+            using (var listener = Listener(dir))
+            {
+                listener.WriteLine("hello");
+                listener.WriteLine("again");
+            }
+        }
+
+        [Fact]
         public void TraceLogRejectsAnUnparsableAttribute()
         {
             using (var listener = Listener(NewDir(), "MaxFileSizeMB", "ten"))

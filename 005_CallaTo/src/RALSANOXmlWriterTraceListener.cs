@@ -43,6 +43,7 @@ namespace CallaTo
         private static readonly int bytesInMB = 1024 * 1024;
         private bool useDateTime = false;
         private bool readAttributes = false;
+        private bool initialized = false;
         private bool newLogOnStart = false;
         private bool newLogStarted = false;
         private bool rollAtMidnight = false;
@@ -90,11 +91,13 @@ namespace CallaTo
 
 
         /// <summary>
-        /// Runs once, from the first write. Old files are cleaned before the suffix scan, so files
-        /// deleted or compressed here do not raise the starting suffix.
+        /// Runs once, from the first write, even when a property getter has read the attributes
+        /// before. Old files are cleaned before the suffix scan, so files deleted or compressed
+        /// here do not raise the starting suffix.
         /// </summary>
         private void Initialize(string fileName)
         {
+            initialized = true;
             this.EnsureWriter();
 
             if (!readAttributes)
@@ -309,12 +312,18 @@ namespace CallaTo
 
         /// <summary>
         /// Called before every write. The first call reads configuration and opens the first
-        /// numbered file. Later calls roll only when the time or size rule says so.
+        /// numbered file. Later calls roll only when the time or size rule says so. When no log
+        /// file can be opened there is nothing to roll, and the base writes nothing either.
         /// </summary>
         private void DoRollCheck()
         {
+            if (!this.EnsureWriter())
+            {
+                return;
+            }
+
             // 1st time called, do initilaization stuff.
-            if (!readAttributes)
+            if (!initialized)
             {
                 this.Initialize(baseFileName);
             }
