@@ -438,10 +438,10 @@ namespace CallaTo
                 {
                     try
                     {
-                        // bool.Parse already accepts "true" in any case. The extra check adds
-                        // "yes". Any other text, such as "no", fails Parse and becomes a
+                        // "yes" is taken before bool.Parse, which accepts "true" and "false" in any
+                        // case. Any other text, such as "no", fails Parse and becomes a
                         // configuration error.
-                        newLogOnStart = bool.Parse(Attributes[NewLogOnStart]);
+                        newLogOnStart = Attributes[NewLogOnStart].Equals("yes", StringComparison.OrdinalIgnoreCase) || bool.Parse(Attributes[NewLogOnStart]);
                         if (!newLogOnStart)
                         {
                             newLogOnStart = Attributes[NewLogOnStart].Equals("true", StringComparison.OrdinalIgnoreCase) ||
@@ -462,7 +462,7 @@ namespace CallaTo
                 {
                     try
                     {
-                        rollAtMidnight = bool.Parse(Attributes[RollAtMidnightAttribute]);
+                        rollAtMidnight = Attributes[RollAtMidnightAttribute].Equals("yes", StringComparison.OrdinalIgnoreCase) || bool.Parse(Attributes[RollAtMidnightAttribute]);
                         if (!rollAtMidnight)
                         {
                             rollAtMidnight = Attributes[RollAtMidnightAttribute].Equals("true", StringComparison.OrdinalIgnoreCase) ||
