@@ -477,7 +477,7 @@ namespace CallaTo
         }
         public override string ToString()
         {
-            return m_value.ToString();
+            return Convert.ToString(m_value);
         }
     }
 
@@ -509,7 +509,7 @@ namespace CallaTo
 
         public override string ToString()
         {
-            return String.Format("{0},{1}", m_value.ToString(), m_value2.ToString());
+            return String.Format("{0},{1}", m_value, m_value2);
         }
 
     }
