@@ -26,7 +26,7 @@ namespace CallaTo {
 	     m_Port = new SerialPort(portName, baudRate, Parity.None,  8, StopBits.One);
 	     m_Port.Handshake=Handshake.None;
 	     // The port stays on Windows-1252 even when an encoding is passed in, because receiving
-	     // relies on it. Send(string) also writes through this encoding, not Encode.
+	     // relies on it. Send(string) writes the bytes of Encode instead.
 	     m_Port.Encoding = Encoding.GetEncoding("Windows-1252");
 	     m_Port.DataReceived+=new SerialDataReceivedEventHandler(m_Port_DataReceived);
 	}
@@ -115,7 +115,8 @@ namespace CallaTo {
 	/// <param name="message"></param>
 	public void Send(string message){
 	     try{
-		  m_Port.Write(message);
+		  byte[] buffer=m_Encode.GetBytes(message);
+		  m_Port.Write(buffer,0,buffer.Length);
 	     }
 	     catch(Exception e){
 		  ProcessError(e);
