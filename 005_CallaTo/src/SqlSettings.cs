@@ -218,8 +218,9 @@ namespace CallaTo
                     }
                     foreach (Configuration config in settings.Configuration)
                     {
-                        // The Type column holds the type name written on save. For example, Type
-                        // "System.Int32" with Value "42" is converted back to the int 42.
+                        // The Type column holds the assembly-qualified type name written on save, so
+                        // types outside the core library are found too. For example, Type
+                        // "System.Int32, mscorlib, ..." with Value "42" is converted back to the int 42.
                         DeserializeSetting(config.Name, config.Value, Type.GetType(config.Type));
                     }
                 }
@@ -252,14 +253,14 @@ namespace CallaTo
                         if (config != null)
                         {
                             config.Value = value.PropertyValue.ToString();
-                            config.Type = value.PropertyValue.GetType().ToString();
+                            config.Type = value.PropertyValue.GetType().AssemblyQualifiedName;
                         }
                         else
                         {
                             config = new Configuration();
                             config.Name = value.Name;
                             config.Value = value.PropertyValue.ToString();
-                            config.Type = value.PropertyValue.GetType().ToString();
+                            config.Type = value.PropertyValue.GetType().AssemblyQualifiedName;
                             settings.Configuration.InsertOnSubmit(config);
                         }
 
