@@ -376,16 +376,17 @@ namespace Ralsano.Clarinet.DataAccess
         }
 
         /// <summary>
-        /// Runs a SQL script by splitting it on the text "GO" and executing each piece as its own
-        /// command. The pieces are not run in one transaction, so a failing piece is logged and the
-        /// remaining pieces still run. Nothing is reported to the caller. A missing file makes
+        /// Runs a SQL script by splitting it on the lines that hold only "GO" and executing each
+        /// piece as its own command. The pieces are not run in one transaction, so a failing piece
+        /// is logged and the remaining pieces still run. Nothing is reported to the caller. A missing file makes
         /// File.ReadAllText throw before any statement runs.
         /// </summary>
         public void UpdateDatabaseFromFile(string path = "ClarinetSQLDBUpdate.sql")
         {
-            // RemoveEmptyEntries drops only zero-length pieces. A piece that holds only whitespace
-            // or line breaks is still sent to the server.
-            var statements = System.IO.File.ReadAllText(path).Split(new string[] { "GO" }, System.StringSplitOptions.RemoveEmptyEntries);
+            // Only zero-length pieces are dropped. A piece that holds only whitespace or line
+            // breaks is still sent to the server. "GO" inside a word or a line does not split.
+            var statements = System.Text.RegularExpressions.Regex.Split(System.IO.File.ReadAllText(path), @"^[ \t]*GO[ \t]*\r?$",
+                System.Text.RegularExpressions.RegexOptions.Multiline).Where(s => s.Length > 0);
             foreach (var statement in statements)
             {
                 log.Debug("Executing sql statement:{0}{1}", System.Environment.NewLine, statement);
@@ -412,9 +413,8 @@ namespace Ralsano.Clarinet.DataAccess
         public void EnsureLatestVersion()
         {
             log.Info("RalsanoClarinetEntities:EnsureLatestVersion()");
-            // Returns 0.0 both when the Version table has no rows and when reading it throws, for
-            // example when the table does not exist yet. Either case starts the chain from the
-            // first step.
+            // Returns 0.0 when the Version table has no rows or does not exist yet: either case
+            // starts the chain from the first step. Any other read error matches no step.
             double dbVersion = GetDatabaseVersion();
             if (dbVersion == 0.0)
             {
@@ -438,13 +438,13 @@ namespace Ralsano.Clarinet.DataAccess
                 dbVersion = GetDatabaseVersion();
             }
 
-            // Both the 1.12 and 1.13 steps run only from this branch, one after the other, within
-            // a single call. The second step runs whether or not the first one wrote its version.
             if (dbVersion == 1.11)
             {
                 Upgrade_1_11_to_1_12();
                 dbVersion = GetDatabaseVersion();
-               
+            }
+            if (dbVersion == 1.12)
+            {
                 Upgrade_1_12_to_1_13();
                 dbVersion = GetDatabaseVersion();
             }
@@ -894,7 +894,8 @@ END
         }
         /// <summary>
         /// Returns the Version from the newest row, that is the row with the highest Id, not the
-        /// largest version number. It returns 0.0 when the table is empty, missing or unreadable.
+        /// largest version number. It returns 0.0 when the table is empty or missing (SQL Server
+        /// error 208), and NaN, which no upgrade step matches, when it cannot be read otherwise.
         /// </summary>
         private double GetDatabaseVersion()
         {
@@ -910,6 +911,11 @@ END
             catch (System.Exception ex)
             {
                 log.Warn("Can't get database version: {0}", ex.Message);
+                var sqlException = ex.GetBaseException() as System.Data.SqlClient.SqlException;
+                if (sqlException == null || sqlException.Number != 208)
+                {
+                    version = double.NaN;
+                }
             }
             log.Info("Database version is {0}", version);
             return version;
