@@ -192,6 +192,7 @@ namespace Backend.Tests
 
             var datavue = new Datavue();
             Assert.True(datavue.UpdateGroupForEquipment("EQ1", "Palletising"));
+            Assert.Equal("Palletising", new DatavueDataSet().DatavueEquipment.Single().Group);
             Assert.False(datavue.UpdateGroupForEquipment("EQ2", "Palletising"));
             Assert.False(datavue.UpdateGroupForEquipment("EQ9", "Palletising"));
         }

@@ -33,6 +33,7 @@ namespace Ralsano.Clarinet.DataAccess
                 datavueEquipment.Group = group;
 
                 datavueEquipment.EndEdit();
+                ds.UpdateDatavueEquipment();
                 datavueEquipment.AcceptChanges();
             }
 

@@ -47,6 +47,34 @@ namespace Ralsano.Clarinet.DataAccess
             AcceptChanges();
         }
 
+        /// <summary>
+        /// Writes the changed groups of DatavueEquipment back through the same connection string.
+        /// </summary>
+        public int UpdateDatavueEquipment()
+        {
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[ConnectionStringName];
+            DbProviderFactory factory = DbProviderFactories.GetFactory(settings.ProviderName);
+            using (DbConnection connection = factory.CreateConnection())
+            using (DbCommand command = connection.CreateCommand())
+            using (DbDataAdapter adapter = factory.CreateDataAdapter())
+            {
+                connection.ConnectionString = settings.ConnectionString;
+                // ODBC and OLE DB take positional "?" markers, SQL Server named ones.
+                command.CommandText = settings.ProviderName == "System.Data.Odbc" || settings.ProviderName == "System.Data.OleDb"
+                    ? "UPDATE DatavueEquipment SET [Group] = ? WHERE Equipment_ID = ?"
+                    : "UPDATE DatavueEquipment SET [Group] = @Group WHERE Equipment_ID = @Equipment_ID";
+                foreach (string column in new[] { "Group", "Equipment_ID" })
+                {
+                    DbParameter parameter = command.CreateParameter();
+                    parameter.ParameterName = "@" + column;
+                    parameter.SourceColumn = column;
+                    command.Parameters.Add(parameter);
+                }
+                adapter.UpdateCommand = command;
+                return adapter.Update(DatavueEquipment);
+            }
+        }
+
         private static void FillTable(DbProviderFactory factory, DbConnection connection, DataTable table, string sql)
         {
             using (DbCommand command = connection.CreateCommand())
