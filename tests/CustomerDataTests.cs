@@ -72,6 +72,9 @@ namespace Backend.Tests
             Assert.Null(message);
             Assert.False(data.IsClaricomDatabase());
 
+            // A failed query leaves the working back-end in use.
+            Assert.Null(data.GetUniqueEntries("Jobs", "NoSuchColumn"));
+            Assert.Null(data.GetColumns("NoSuchTable"));
             Assert.Equal(new[] { "UniqueJobCode", "CiffReference", "JobCode1", "Description" }, data.GetColumns("Jobs"));
             Assert.Equal(new[] { "A", "B" }, data.GetUniqueEntries("Jobs", "JobCode1").OrderBy(e => e));
             Assert.Equal(new[] { "A" }, data.GetUniqueEntries("Jobs", "JobCode1", "Description = 'first'"));

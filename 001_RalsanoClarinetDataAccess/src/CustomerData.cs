@@ -17,6 +17,9 @@ namespace Ralsano.Clarinet.DataAccess
         public ICustomerData db;
         public string lastErr;
         public bool failed = false;
+        /// <summary>
+        /// Called when the method's connection test fails. A failed query leaves the method in use.
+        /// </summary>
         public void Fail(System.Exception ex, string errMsg)
         {
             failed = true;
@@ -122,7 +125,6 @@ namespace Ralsano.Clarinet.DataAccess
                         catch (Exception ex)
                         {
                             errMsg = ex.Message;
-                            m.Fail(ex, null);
                         }
                     }
                 }
@@ -151,7 +153,6 @@ namespace Ralsano.Clarinet.DataAccess
                         catch (Exception ex)
                         {
                             errMsg = ex.Message;
-                            m.Fail(ex, null);
                         }
                     }
                 }
@@ -189,7 +190,6 @@ namespace Ralsano.Clarinet.DataAccess
                     catch (Exception ex)
                     {
                         errMsg = ex.Message;
-                        m.Fail(ex, null);
                     }
                 }
             }
@@ -197,7 +197,7 @@ namespace Ralsano.Clarinet.DataAccess
             {
                 log.Error(errMsg);
             }
-            return m_columnNamesByTable[table];
+            return m_columnNamesByTable.ContainsKey(table) ? m_columnNamesByTable[table] : null;
         }
 
         public IList<string> GetUniqueEntries(string table, string column, string extraSQL = null)
@@ -215,7 +215,6 @@ namespace Ralsano.Clarinet.DataAccess
                     catch (Exception ex)
                     {
                         errMsg = ex.Message;
-                        m.Fail(ex, null);
                     }
                 }
             }
@@ -242,7 +241,6 @@ namespace Ralsano.Clarinet.DataAccess
                     catch (Exception ex)
                     {
                         errMsg = ex.Message;
-                        m.Fail(ex, null);
                     }
                 }
             }
