@@ -86,7 +86,7 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
                 else
                     sql = string.Format("select distinct {0} from {1} where {2}", column, table, extraSQL);
 
-                OleDbCommand cmd = new OleDbCommand(sql, dbconn);
+                using (OleDbCommand cmd = new OleDbCommand(sql, dbconn))
                 using (OleDbDataReader reader = cmd.ExecuteReader())
                 {
                     while (reader.Read())
@@ -101,7 +101,7 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
             using (OleDbConnection connection = new OleDbConnection(ConnectionString))
             {
                 connection.Open();
-                var command = new OleDbCommand(sql, connection);
+                using (var command = new OleDbCommand(sql, connection))
                 using (OleDbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())

@@ -94,7 +94,8 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
                 else
                     sql = string.Format("select distinct {0} from {1} where {2}", column, table, extraSQL);
 
-                using (OracleDataReader reader = new OracleCommand(sql, dbconn).ExecuteReader())
+                using (OracleCommand command = new OracleCommand(sql, dbconn))
+                using (OracleDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                         result.Add(reader[0].ToString());
@@ -108,7 +109,7 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
             using (OracleConnection connection = new OracleConnection(ConnectionString))
             {
                 connection.Open();
-                var command = new OracleCommand(sql, connection);
+                using (var command = new OracleCommand(sql, connection))
                 using (OracleDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
