@@ -10,7 +10,7 @@ namespace Ralsano.Clarinet.DataAccess {
             ScanPoints = new HashSet<ScanPoint>();
         }
 
-        public Comm(byte[] ip, int port) {
+        public Comm(byte[] ip, int port) : this() {
             IPAddress = ip;
             PortNumber = port;
         }
@@ -28,6 +28,11 @@ namespace Ralsano.Clarinet.DataAccess {
                 // Ports must match.
                 if (other.PortNumber != PortNumber) {
                     return false;
+                }
+
+                // A missing address equals only another missing address.
+                if (other.IPAddress == null || IPAddress == null) {
+                    return other.IPAddress == IPAddress;
                 }
 
                 // IP address lengths must match.
