@@ -168,6 +168,7 @@ namespace Backend.Tests
 
             Assert.Equal(new DateTime(2026, 2, 2), new VariableDataDateItem { Date = new DateTime(2026, 1, 30), DayOffset = 3 }.GetDate());
             Assert.Equal(new DateTime(2025, 12, 31), new VariableDataDateItem { Date = new DateTime(2026, 1, 1), DayOffset = -1 }.GetDate());
+            Assert.Equal(new DateTime(2027, 2, 16), new VariableDataDateItem { Date = new DateTime(2026, 1, 1), DayOffset = 1, WeekOffset = 2, MonthOffset = 1, YearOffset = 1 }.GetDate());
         }
 
         static string Serialize(object value)
@@ -210,7 +211,9 @@ namespace Backend.Tests
             Assert.Equal("192.0.2.10", RoundTrip(new AddCoderParams("Acme", "J100", "Coder 1", "L1", "192.0.2.10", 9100) { ModelId = 8 }).IP);
             Assert.Equal("Old", RoundTrip(new EditCoderParams { PreviousEquipmentName = "Old", PrintQty = PrintQuantity.Fixed }).PreviousEquipmentName);
             RoundTrip(new CustomerDatabaseParams { JobsTable = "Jobs", ClarisoftDatabase = true });
-            RoundTrip(new LoadDatabaseParams { UniqueJobCode = "U1" });
+            LoadDatabaseParams load = RoundTrip(new LoadDatabaseParams { UniqueJobCode = "U1", VariableDataXML = "<x/>", RemoteDownload = true });
+            Assert.Equal("<x/>", load.VariableDataXML);
+            Assert.True(load.RemoteDownload);
             RoundTrip(new ScanPointParams { Name = "Gate", CaseCodeType = CaseCodeType.EAN128, Mode = Mode.Type9500, VariableData = VariableDataType.Advanced });
             RoundTrip(new ShiftCode("06:00", "A"));
             Assert.Equal("-815", RoundTrip(Info()).UserCode2);

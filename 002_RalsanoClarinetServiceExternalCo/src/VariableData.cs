@@ -111,10 +111,10 @@ namespace Ralsano.ClarinetService.ExternalComms
 
         public DateTime GetDate()
         {
-            // Negative offsets move backwards. Example: the 30th of a 31-day month with DayOffset
-            // 3 gives the 2nd of the next month. A result outside the DateTime range throws
-            // ArgumentOutOfRangeException.
-            return Date.AddDays(DayOffset);
+            // Years and months are added first, then weeks and days. Negative offsets move
+            // backwards. Example: the 30th of a 31-day month with DayOffset 3 gives the 2nd of the
+            // next month. A result outside the DateTime range throws ArgumentOutOfRangeException.
+            return Date.AddYears(YearOffset).AddMonths(MonthOffset).AddDays(7 * WeekOffset + DayOffset);
         }
     }
 
