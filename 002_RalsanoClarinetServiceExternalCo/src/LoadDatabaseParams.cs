@@ -34,6 +34,7 @@ namespace Ralsano.ClarinetService.ExternalComms
         /// *   </cliconsole>
         /// * </virtualdatagroup>
         /// </remarks>
+        [DataMember]
         public string VariableDataXML { get; set; }
 
         /// <summary>
@@ -41,6 +42,7 @@ namespace Ralsano.ClarinetService.ExternalComms
         /// true if remote device is taking information
         /// from a file or url
         /// </summary>
+        [DataMember]
         public bool RemoteDownload { get; set; }
 
         public LoadDatabaseParams()
