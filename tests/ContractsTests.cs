@@ -140,6 +140,18 @@ namespace Backend.Tests
             Assert.Equal("Zeta (Ink)", byId.Make);
             Assert.Equal("Z9", byId.Model);
             Assert.False(new AddCoderParams { ModelId = -5 }.UpdateMakeModelFromDB());
+
+            var plain = new Model { Name = "P1", Make = new Make { Name = "", Manufacturer = new Manufacturer { Name = "Plain" } } };
+            using (var db = new RalsanoClarinetEntities())
+            {
+                db.Models.Add(plain);
+                db.SaveChanges();
+            }
+            var plainById = new AddCoderParams { ModelId = plain.Id };
+            Assert.True(plainById.UpdateMakeModelFromDB());
+            Assert.Equal("Plain", plainById.Make);
+            Assert.True(plainById.UpdateModelIDFromDB());
+            Assert.Equal(plain.Id, plainById.ModelId);
         }
 
         [SQLiteFact]

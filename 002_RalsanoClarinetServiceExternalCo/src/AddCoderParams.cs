@@ -347,12 +347,13 @@ namespace Ralsano.ClarinetService.ExternalComms
                 string realModel = tup.Item3;
 
                 // Each name must match exactly and the first match wins; ModelId is changed only
-                // when all three levels are found.
+                // when all three levels are found. A make with an empty name, written as the
+                // manufacturer alone, is found under the missing make.
                 var man = ctx.Manufacturers.Include(m => m.Makes.Select(mk => mk.Models)).Where(m => m.Name == realManufacturer).FirstOrDefault();
                 if (man == null)
                     return false;
 
-                var mak = man.Makes.Where(m => m.Name == realMake).FirstOrDefault();
+                var mak = man.Makes.Where(m => (m.Name ?? "") == (realMake ?? "")).FirstOrDefault();
                 if (mak == null)
                     return false;
 
