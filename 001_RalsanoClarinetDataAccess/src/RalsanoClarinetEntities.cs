@@ -378,8 +378,8 @@ namespace Ralsano.Clarinet.DataAccess
         /// <summary>
         /// Runs a SQL script by splitting it on the lines that hold only "GO" and executing each
         /// piece as its own command. The pieces are not run in one transaction, so a failing piece
-        /// is logged and the remaining pieces still run. Nothing is reported to the caller. A missing file makes
-        /// File.ReadAllText throw before any statement runs.
+        /// is logged and the remaining pieces still run. Nothing is reported to the caller. A
+        /// missing file makes File.ReadAllText throw before any statement runs.
         /// </summary>
         public void UpdateDatabaseFromFile(string path = "ClarinetSQLDBUpdate.sql")
         {
