@@ -83,8 +83,8 @@ namespace Ralsano.Clarinet.DataAccess
             DBMethod odbsql = new DBMethod() { Name = "ODBC", db = new CustomerDataOdbc() };
             m_DBMethods.Add(odbsql);
 
-            DBMethod oldsql = new DBMethod() { Name = "OLD", db = new CustomerDataOle() };
-            m_DBMethods.Add(oldsql);
+            DBMethod olesql = new DBMethod() { Name = "OLE", db = new CustomerDataOle() };
+            m_DBMethods.Add(olesql);
 
             DBMethod oraclesql = new DBMethod() { Name = "Oracle", db = new CustomerDataOracle() };
             m_DBMethods.Add(oraclesql);
@@ -361,8 +361,7 @@ namespace Ralsano.Clarinet.DataAccess
 
             if (data != null)
             {
-                Dictionary<string, object> rv = data.FirstOrDefault();
-                return rv;
+                return data.FirstOrDefault();
             }
             return null;
         }

@@ -25,7 +25,6 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
 
                 using (var connection = new OdbcConnection(ConnectionString))
                 {
-                    var connectionString = connection.ConnectionString;
                     connection.Open();
                     var tables = connection.GetSchema("Tables");
                     foreach (DataRow row in tables.Rows)
@@ -51,7 +50,6 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
 
                 using (var connection = new OdbcConnection(ConnectionString))
                 {
-                    var connectionString = connection.ConnectionString;
                     connection.Open();
                     var tables = connection.GetSchema("Views");
                     foreach (DataRow row in tables.Rows)
@@ -81,9 +79,9 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
                 using (var command = new OdbcCommand(string.Format("select * from {0}", table), connection))
                 using (var reader = command.ExecuteReader())
                 {
-                    for (var iii = 0; iii < reader.FieldCount; iii++)
+                    for (var i = 0; i < reader.FieldCount; i++)
                     {
-                        columnNames.Add(reader.GetName(iii));
+                        columnNames.Add(reader.GetName(i));
                     }
                 }
             }

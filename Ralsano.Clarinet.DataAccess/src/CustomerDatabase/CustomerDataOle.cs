@@ -18,11 +18,10 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
                 List<string> result = new List<string>();
                 using (OleDbConnection dbconn = new OleDbConnection(ConnectionString))
                 {
-                    var cs = dbconn.ConnectionString;
                     dbconn.Open();
 
-                    DataTable changeTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
-                    foreach (DataRow row in changeTable.Rows)
+                    DataTable schemaTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                    foreach (DataRow row in schemaTable.Rows)
                     {
                         string tableName = row["TABLE_NAME"] as string;
                         result.Add(tableName);
@@ -40,11 +39,10 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
                 List<string> result = new List<string>();
                 using (OleDbConnection dbconn = new OleDbConnection(ConnectionString))
                 {
-                    var cs = dbconn.ConnectionString;
                     dbconn.Open();
 
-                    DataTable changeTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "VIEW" });
-                    foreach (DataRow row in changeTable.Rows)
+                    DataTable schemaTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "VIEW" });
+                    foreach (DataRow row in schemaTable.Rows)
                     {
                         string tableName = row["TABLE_NAME"] as string;
                         result.Add(tableName);
@@ -62,9 +60,9 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
             {
                 dbconn.Open();
 
-                DataTable changeTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, table, null });
+                DataTable schemaTable = dbconn.GetOleDbSchemaTable(OleDbSchemaGuid.Columns, new object[] { null, null, table, null });
 
-                foreach (DataRow row in changeTable.Rows)
+                foreach (DataRow row in schemaTable.Rows)
                 {
                     result.Add(row["COLUMN_NAME"] as string);
                 }

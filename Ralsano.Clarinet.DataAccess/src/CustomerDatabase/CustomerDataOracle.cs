@@ -19,11 +19,10 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
 
                 using (OracleConnection dbconn = new OracleConnection(ConnectionString))
                 {
-                    var cs = dbconn.ConnectionString;
                     dbconn.Open();
 
-                    DataTable changeTable = dbconn.GetSchema("Tables");
-                    foreach (DataRow row in changeTable.Rows)
+                    DataTable schemaTable = dbconn.GetSchema("Tables");
+                    foreach (DataRow row in schemaTable.Rows)
                     {
                         if (row["TYPE"].ToString() == "SYSTEM TABLE")
                             continue;
@@ -45,11 +44,10 @@ namespace Ralsano.Clarinet.DataAccess.CustomerDatabase
 
                 using (OracleConnection dbconn = new OracleConnection(ConnectionString))
                 {
-                    var cs = dbconn.ConnectionString;
                     dbconn.Open();
 
-                    DataTable changeTable = dbconn.GetSchema("Views");
-                    foreach (DataRow row in changeTable.Rows)
+                    DataTable schemaTable = dbconn.GetSchema("Views");
+                    foreach (DataRow row in schemaTable.Rows)
                     {
                         if (row["TABLE_TYPE"].ToString() != "VIEW")
                             continue;
