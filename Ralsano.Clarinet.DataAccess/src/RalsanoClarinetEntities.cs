@@ -904,7 +904,7 @@ END
             {
                 // Order by Id descending makes results[0] the last version written.
                 var query = Database.SqlQuery<double>(@"select Version from dbo.Version order by Id Desc");
-                var results = query.Cast<System.Double>().ToList();
+                var results = query.ToList();
                 if (results.Count > 0)
                     version = results[0];
             }
