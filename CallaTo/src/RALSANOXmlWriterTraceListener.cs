@@ -181,11 +181,11 @@ namespace CallaTo
         /// writer stays in use and only the message goes to stderr. Append mode reopens an existing
         /// file with the same name instead of overwriting it.
         /// </summary>
-        private void StartNewTraceFile(string p)
+        private void StartNewTraceFile(string fileName)
         {
             try
             {
-                FileStream s = new FileStream(p, FileMode.Append);
+                FileStream s = new FileStream(fileName, FileMode.Append);
                 this.Writer.Close();
                 this.Writer = new StreamWriter(s);
             }
@@ -546,11 +546,10 @@ namespace CallaTo
             // This is done after the rollInterval to override it
             if (rollAtMidnight)
             {
-                // Despite the name, this is 00:00 of the following day.
-                DateTime twoam = new DateTime(n.Year, n.Month, n.Day, 0, 0, 0).AddDays(1);
-                if (rollTime.CompareTo(twoam) > 0)
+                DateTime nextMidnight = new DateTime(n.Year, n.Month, n.Day, 0, 0, 0).AddDays(1);
+                if (rollTime.CompareTo(nextMidnight) > 0)
                 {
-                    rollTime = twoam;
+                    rollTime = nextMidnight;
                 }
                 // Midnight rolls need the date in the name, otherwise the new file would reuse the
                 // same name with suffix 0 and append to yesterday's file.
@@ -789,16 +788,16 @@ namespace CallaTo
         /// </summary>
         internal bool EnsureWriter()
         {
-            bool flag = true;
+            bool hasWriter = true;
             if (Writer == null)
             {
-                flag = false;
+                hasWriter = false;
                 if (baseFileName == null)
                 {
-                    return flag;
+                    return hasWriter;
                 }
 
-                Encoding encoding2 = new UTF8Encoding(false);
+                Encoding encoding = new UTF8Encoding(false);
 
                 string path = Path.GetFullPath(baseFileName);
                 string directoryName = Path.GetDirectoryName(path);
@@ -807,8 +806,8 @@ namespace CallaTo
                 {
                     try
                     {
-                        Writer = new StreamWriter(path, true, encoding2, 0x1000);
-                        flag = true;
+                        Writer = new StreamWriter(path, true, encoding, 0x1000);
+                        hasWriter = true;
                     }
                     catch (IOException)
                     {
@@ -825,12 +824,12 @@ namespace CallaTo
                     break;
                 }
 
-                if (!flag)
+                if (!hasWriter)
                 {
                     baseFileName = null;
                 }
             }
-            return flag;
+            return hasWriter;
         }
     }
 }
