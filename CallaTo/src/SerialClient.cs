@@ -36,25 +36,25 @@ namespace CallaTo {
 	void m_Port_DataReceived(object sender, SerialDataReceivedEventArgs e) {
 	     EventHandler<EventArgs<string>> lheReceive;
 	     EventHandler<EventArgs<byte[]>> lheReceiveRaw;
-	     string str;
+	     string received;
 	     byte[] data;
-	     string str2;
+	     string decoded;
 	     // Handlers are copied under the lock so that the null check and the call use the same
 	     // delegate.
 	     lock(this) {
 		  lheReceive = this.OnReceiveData;
 		  lheReceiveRaw = this.OnReceiveDataRaw;
-		  str=m_Port.ReadExisting();
+		  received=m_Port.ReadExisting();
 	     }
 	     // The port decodes with single-byte Windows-1252, so re-encoding returns one byte per
 	     // character, and those bytes are then decoded with the chosen Encode.
-	     data=m_Port.Encoding.GetBytes(str);
-	     str2	=m_Encode.GetString(data);
+	     data=m_Port.Encoding.GetBytes(received);
+	     decoded=m_Encode.GetString(data);
 	     if (lheReceiveRaw != null) { 
 		  lheReceiveRaw(this, new EventArgs<byte[]>(data)); 
 	     }
 	     if (lheReceive != null) { 
-		  lheReceive(this, new EventArgs<string>(str2)); 
+		  lheReceive(this, new EventArgs<string>(decoded)); 
 	     } 
 
 	}
