@@ -15,25 +15,25 @@ namespace LicenseWizard
 
 		private void InitializeComponent()
 		{
-			this.textBox1 = new System.Windows.Forms.TextBox();
+			this.m_tbInstructions = new System.Windows.Forms.TextBox();
 			this.m_tbLicenseFile = new System.Windows.Forms.TextBox();
-			this.m_lblContactingServer = new System.Windows.Forms.Label();
+			this.m_lblActivateCode = new System.Windows.Forms.Label();
 			this.m_tbActivateCode = new System.Windows.Forms.TextBox();
 			this.m_btnCancel = new System.Windows.Forms.Button();
 			this.m_btnOkay = new System.Windows.Forms.Button();
 			this.m_btnSave = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
-			// textBox1
+			// m_tbInstructions
 			// 
-			this.textBox1.BorderStyle = System.Windows.Forms.BorderStyle.None;
-			this.textBox1.Location = new System.Drawing.Point(12, 12);
-			this.textBox1.Multiline = true;
-			this.textBox1.Name = "textBox1";
-			this.textBox1.ReadOnly = true;
-			this.textBox1.Size = new System.Drawing.Size(476, 56);
-			this.textBox1.TabIndex = 2;
-			this.textBox1.Text = "ManualLicenseUpload#Please send the downloaded file to Clarisuitesupport@vendor.example with the license id as subject.";
+			this.m_tbInstructions.BorderStyle = System.Windows.Forms.BorderStyle.None;
+			this.m_tbInstructions.Location = new System.Drawing.Point(12, 12);
+			this.m_tbInstructions.Multiline = true;
+			this.m_tbInstructions.Name = "m_tbInstructions";
+			this.m_tbInstructions.ReadOnly = true;
+			this.m_tbInstructions.Size = new System.Drawing.Size(476, 56);
+			this.m_tbInstructions.TabIndex = 2;
+			this.m_tbInstructions.Text = "ManualLicenseUpload#Please send the downloaded file to Clarisuitesupport@vendor.example with the license id as subject.";
 			// 
 			// m_tbLicenseFile
 			// 
@@ -45,14 +45,14 @@ namespace LicenseWizard
 			this.m_tbLicenseFile.Size = new System.Drawing.Size(483, 220);
 			this.m_tbLicenseFile.TabIndex = 3;
 			// 
-			// m_lblContactingServer
+			// m_lblActivateCode
 			// 
-			this.m_lblContactingServer.AutoSize = true;
-			this.m_lblContactingServer.Location = new System.Drawing.Point(9, 351);
-			this.m_lblContactingServer.Name = "m_lblContactingServer";
-			this.m_lblContactingServer.Size = new System.Drawing.Size(190, 13);
-			this.m_lblContactingServer.TabIndex = 4;
-			this.m_lblContactingServer.Text = "ActivationCode#Enter activation code:";
+			this.m_lblActivateCode.AutoSize = true;
+			this.m_lblActivateCode.Location = new System.Drawing.Point(9, 351);
+			this.m_lblActivateCode.Name = "m_lblActivateCode";
+			this.m_lblActivateCode.Size = new System.Drawing.Size(190, 13);
+			this.m_lblActivateCode.TabIndex = 4;
+			this.m_lblActivateCode.Text = "ActivationCode#Enter activation code:";
 			// 
 			// m_tbActivateCode
 			// 
@@ -86,7 +86,7 @@ namespace LicenseWizard
 			// m_btnSave
 			// 
 			this.m_btnSave.Location = new System.Drawing.Point(386, 300);
-			this.m_btnSave.Name = "button1";
+			this.m_btnSave.Name = "m_btnSave";
 			this.m_btnSave.Size = new System.Drawing.Size(109, 23);
 			this.m_btnSave.TabIndex = 38;
 			this.m_btnSave.Text = "28942#Save";
@@ -102,18 +102,18 @@ namespace LicenseWizard
 			this.Controls.Add(this.m_btnCancel);
 			this.Controls.Add(this.m_btnOkay);
 			this.Controls.Add(this.m_tbActivateCode);
-			this.Controls.Add(this.m_lblContactingServer);
+			this.Controls.Add(this.m_lblActivateCode);
 			this.Controls.Add(this.m_tbLicenseFile);
-			this.Controls.Add(this.textBox1);
+			this.Controls.Add(this.m_tbInstructions);
 			this.Name = "ActivateManually";
 			this.Text = "X0041#ActivateManually";
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
 
-		private System.Windows.Forms.TextBox textBox1;
+		private System.Windows.Forms.TextBox m_tbInstructions;
 		private System.Windows.Forms.TextBox m_tbLicenseFile;
-		private System.Windows.Forms.Label m_lblContactingServer;
+		private System.Windows.Forms.Label m_lblActivateCode;
 		private System.Windows.Forms.TextBox m_tbActivateCode;
 		private System.Windows.Forms.Button m_btnCancel;
 		private System.Windows.Forms.Button m_btnOkay;

@@ -89,9 +89,7 @@ namespace LicenseWizard
 
 		private void m_btnSave_Click(object sender, EventArgs e)
 		{
-			// This is the licence details text, not a path. It becomes the content of the saved
-			// file.
-			string filename = m_tbLicenseFile.Text;
+			string licenseText = m_tbLicenseFile.Text;
 			SaveFileDialog saveFileDialog = new SaveFileDialog();
 			saveFileDialog.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
 			// FilterIndex is 1-based, so 2 preselects "All files".
@@ -106,7 +104,7 @@ namespace LicenseWizard
 				{
 					using (StreamWriter sw = new StreamWriter(saveFileStream))
 					{
-						sw.Write(filename);
+						sw.Write(licenseText);
 					}
 						
 					saveFileStream.Close();
