@@ -121,7 +121,7 @@ namespace CallaTo
             {
                 // This is the module of the assembly holding this code, not of the calling
                 // application. The setter ignores assignments.
-                return System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].Name.ToString();
+                return System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].Name;
             }
             set{}
         }
@@ -246,7 +246,7 @@ namespace CallaTo
                     this.settingsData[value.Name] = value.PropertyValue;
 
                     // Load settings and locate appropriate setting element, if any.
-                    XElement settingElement = this.Settings.Elements("Setting").FirstOrDefault(e => !e.Attributes("name").Where(x => x.Value.ToString().Equals(value.Name)).Count().Equals(0));
+                    XElement settingElement = this.Settings.Elements("Setting").FirstOrDefault(e => !e.Attributes("name").Where(x => x.Value.Equals(value.Name)).Count().Equals(0));
                     // Takes the first Setting element whose name attribute matches, and appends a
                     // new one when none exists.
                     if (settingElement == null)
